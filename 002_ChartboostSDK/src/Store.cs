@@ -54,7 +54,7 @@ public class Store : MonoBehaviour {
 	
 	public Material skinMaterial;
 	
-	string[] skinsList = new string[6]{"", "GreenEnder", "Ninja", "StreetFighter", "Superman", "Waldo"};
+	string[] skinsList = new string[6]{"CamoBot", "GreenEnder", "Ninja", "StreetFighter", "Superman", "Waldo"};
 	bool diamondsMenu;
 	bool weaponsMenu;
 	bool skinsMenu;
