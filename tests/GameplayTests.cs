@@ -88,10 +88,10 @@ public class GameplayTests : SceneTest {
 		var diamond = s.Spawn("Diamond", 1);
 		var emerald = s.Spawn("Emerald", 1);
 		Engine.Collide(s.robot, diamond);
-		Assert.Equal(1, PlayerPrefs.GetInt("Diamonds"));
+		Assert.Equal(1, Plutonium);
 		Assert.Equal(5, Game.score);
 		Engine.Collide(s.robot, emerald);
-		Assert.Equal(4, PlayerPrefs.GetInt("Diamonds"));
+		Assert.Equal(4, Plutonium);
 		Assert.Equal(20, Game.score);
 		Assert.Equal(new[] { s.player.coin, s.player.coin }, Heard(s.robot));
 		Assert.False(diamond.live || emerald.live);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using OnePF;
@@ -18,6 +19,7 @@ public class SceneTest {
 		Store.store = false;
 		Player.arrowHit = false;
 		robotSwitch.camo = robotSwitch.ninja = robotSwitch.green = robotSwitch.frost = false;
+		EtceteraAndroid.lastAlert = EtceteraAndroid.lastToast = EtceteraAndroid.lastEmail = null;
 		foreach(var f in typeof(OpenIABEventManager).GetFields()) f.SetValue(null, null);
 		Console.SetOut(log);
 		s = new Scene();
@@ -30,6 +32,8 @@ public class SceneTest {
 		Engine.Frame();
 	}
 
+	protected int Plutonium { get { return PlayerPrefs.GetInt("Diamonds"); } }
+
 	protected bool Shown(string style) { return GUI.drawn.Any(d => d.style == style); }
 
 	protected void Press(string style) {
@@ -40,7 +44,7 @@ public class SceneTest {
 
 	protected void Swipe(float dx, float dy) { Engine.Swipe(512, 400, 512 + dx, 400 - dy); }
 
-	protected System.Collections.Generic.List<AudioClip> Heard(GameObject g) { return g.GetComponent<AudioSource>().played; }
+	protected List<AudioClip> Heard(GameObject g) { return g.GetComponent<AudioSource>().played; }
 
-	protected System.Collections.Generic.List<string> Triggers { get { return s.robot.GetComponent<Animator>().triggers; } }
+	protected List<string> Triggers { get { return s.robot.GetComponent<Animator>().triggers; } }
 }

@@ -17,19 +17,19 @@ using Xunit;
 public class StoreTests : SceneTest {
 	const string SKU_ADS = "com.evvino.scisurfer.ads";
 
-	int Plutonium { get { return PlayerPrefs.GetInt("Diamonds"); } }
+	static readonly string[] MainPage = { "diamonds", "weapons", "skins", "back" };
 	string[] Buttons { get { return GUI.drawn.Where(d => d.button).Select(d => d.style).ToArray(); } }
 
 	[Fact]
 	public void MenuPagesAndBack() {
 		PlayerPrefs.SetInt("Diamonds", 7);
 		OpenStore();
-		Assert.Equal(new[] { "diamonds", "weapons", "skins", "back" }, Buttons);
+		Assert.Equal(MainPage, Buttons);
 		Assert.Contains(GUI.drawn, d => d.style == "font" && d.text == "7" && d.rect.x < 200 && d.rect.y < 100);
 		Press("weapons");
 		Assert.Equal(new[] { "bow", "back" }, Buttons);
 		Press("back");
-		Assert.Equal(new[] { "diamonds", "weapons", "skins", "back" }, Buttons);
+		Assert.Equal(MainPage, Buttons);
 		Press("back");
 		Assert.False(Store.store);
 		Assert.False(OpenIAB.bound);
@@ -42,7 +42,7 @@ public class StoreTests : SceneTest {
 		Assert.Contains("batman", Buttons);
 		Engine.Key(KeyCode.Escape);
 		Engine.Frame();
-		Assert.Equal(new[] { "diamonds", "weapons", "skins", "back" }, Buttons);
+		Assert.Equal(MainPage, Buttons);
 		Engine.Key(KeyCode.Escape);
 		Assert.False(Store.store);
 		Assert.False(OpenIAB.bound);

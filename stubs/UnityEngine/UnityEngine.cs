@@ -302,7 +302,7 @@ namespace UnityEngine {
 				if(b.enabled && b.gameObject.live && when(b)) Call(b, method);
 		}
 
-		public static void Call(Component c, string method, params object[] args) {
+		internal static void Call(Component c, string method, params object[] args) {
 			c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(c, args);
 		}
 
