@@ -247,7 +247,7 @@ public class Store : MonoBehaviour {
 		float rWidth = 1024;
 		float rHeight = 768;
 		
-		Vector2 resizeRatio = new Vector2((float)Screen.width / rWidth,(float)Screen.height / rHeight);
+		Vector2 resizeRatio = new Vector2(Screen.width / rWidth,Screen.height / rHeight);
 		
 		Matrix4x4 mat = Matrix4x4.identity;
 		mat.SetTRS(new Vector3(1,1,1), Quaternion.identity, new Vector3(resizeRatio.x, resizeRatio.y, 1) );
