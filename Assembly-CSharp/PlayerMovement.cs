@@ -9,7 +9,6 @@ public class PlayerMovement : MonoBehaviour
     private float originX;
     private float originY;
     private float x;
-    private float curX;
     public AudioClip jumpSound;
     public AudioClip side;
     void Start()
